@@ -133,7 +133,7 @@ public class Viewer
 			modelManager.TextureSize.text);
 	}
 
-	private static string Options(TMP_Dropdown dropdown) => string.Join(" | ", dropdown.options.Select((option, i) => (i == dropdown.value ? ">" : "") + option.text));
+	private static string Options(TMP_Dropdown dropdown) => $"[{dropdown.captionText.text}] " + string.Join(" | ", dropdown.options.Select((option, i) => (i == dropdown.value ? ">" : "") + option.text));
 
 	/// <summary>The paths of the scans that are active.</summary>
 	public IEnumerable<string> Shown() =>

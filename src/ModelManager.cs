@@ -46,6 +46,7 @@ public class ModelManager : MonoBehaviour
 		foreach (string _month in monthS){
 			dropdown.options.Add(new TMP_Dropdown.OptionData() { text = _month });
 		}
+		dropdown.RefreshShownValue();
 	}
 	
 	/// <summary>
@@ -114,10 +115,11 @@ public class ModelManager : MonoBehaviour
 			// "Toor 1" is child 0.
 			rawDropDown.options.Add(new TMP_Dropdown.OptionData() { text = "Toor " + (i+1)});
 		}
+		rawDropDown.RefreshShownValue();
 		LoadSpecificmodel(rawDropDown, rawModels);
 		
-		// A listener is added on every object change and none is removed, so after three object
-		// changes a single raw selection runs LoadSpecificmodel several times.
+		// The previous object's listener is removed, so a raw selection runs LoadSpecificmodel once.
+		rawDropDown.onValueChanged.RemoveAllListeners();
 		rawDropDown.onValueChanged.AddListener(delegate {LoadSpecificmodel(rawDropDown, rawModels);});
 	}
 	

@@ -37,9 +37,9 @@ public class OrbitalCamera : MonoBehaviour
 				cameraPosition.transform.Translate(panAmount * -1, transform);
 			}
 		
-			// There is no lower bound, so scrolling past zero makes the distance negative and
-			// moves the camera through the pivot.
+			// The distance stays just above zero so the camera never passes through the pivot.
 			cameraDistance -= Input.mouseScrollDelta.y * cameraDistanceModifier * Time.deltaTime;
+			if(cameraDistance < 0.1f) cameraDistance = 0.1f;
 	
 			transform.position = cameraPosition.transform.position + (Quaternion.Euler(xRot, yRot, 0) * (cameraDistance * -Vector3.back));
 			transform.LookAt(cameraPosition.transform.position, Vector3.up);

@@ -24,8 +24,9 @@ namespace TMPro
 		private int selected;
 		public List<OptionData> options = new List<OptionData>();
 		public DropdownEvent onValueChanged = new DropdownEvent();
+		public TMP_Text captionText = new TMP_Text();
 
-		// Setting another listed option raises onValueChanged, as a user's pick does.
+		// Setting another listed option shows it and raises onValueChanged, as a user's pick does.
 		public int value
 		{
 			get => selected;
@@ -34,15 +35,20 @@ namespace TMPro
 				int option = Math.Max(0, Math.Min(value, options.Count - 1));
 				if (option == selected) return;
 				selected = option;
+				RefreshShownValue();
 				onValueChanged.Invoke(option);
 			}
 		}
 
-		// Empties the list and goes back to the first option without raising onValueChanged.
+		// Empties the list and the caption and goes back to the first option without raising onValueChanged.
 		public void ClearOptions()
 		{
 			options.Clear();
 			selected = 0;
+			RefreshShownValue();
 		}
+
+		// The caption shows the selected option; options added to the list directly are not shown before this.
+		public void RefreshShownValue() => captionText.text = options.Count > 0 ? options[selected].text : "";
 	}
 }

@@ -48,6 +48,7 @@ public class ViewerTests
 	{
 		Viewer viewer = Run();
 		Assert.Equal(new[] { "Rock_1", "Stump_1", "Bench_2" }, viewer.modelManager.mainDropdown.options.Select(option => option.text));
+		Assert.Equal(("Rock_1", "Toor 1"), (viewer.modelManager.mainDropdown.captionText.text, viewer.modelManager.rawDropDown.captionText.text));
 		Assert.Equal(new[] { "Rock_1/Raw/textured_output" }, viewer.Shown());
 		Assert.True(viewer.modelManager.smoothButton.interactable && viewer.modelManager.polishButton.interactable);
 		AssertInfo(viewer, "1200", "6.3", "5.1");
