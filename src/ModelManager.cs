@@ -38,13 +38,13 @@ public class ModelManager : MonoBehaviour
 	/// </summary>
 	private void fillMainDropDown(TMP_Dropdown dropdown){
 		dropdown.ClearOptions();
-		List<string> monthS = new List<string>();
+		List<string> modelNames = new List<string>();
 		for(int i=0; i<models.transform.childCount; i++){
-			monthS.Add(models.transform.GetChild(i).gameObject.name);
+			modelNames.Add(models.transform.GetChild(i).gameObject.name);
 		}
 
-		foreach (string _month in monthS){
-			dropdown.options.Add(new TMP_Dropdown.OptionData() { text = _month });
+		foreach (string modelName in modelNames){
+			dropdown.options.Add(new TMP_Dropdown.OptionData() { text = modelName });
 		}
 		dropdown.RefreshShownValue();
 	}
