@@ -78,10 +78,10 @@ public class ModelManager : MonoBehaviour
 		polishButton.interactable = false;
 		updateRawDropdown();
 		for(int i=0; i<selectedUpperModel.transform.childCount; i++){
-			if(selectedUpperModel.transform.GetChild(i).transform.name == "Polished"){
+			if(selectedUpperModel.transform.GetChild(i).name == "Polished"){
 				polishButton.interactable = true;
 			}
-			if(selectedUpperModel.transform.GetChild(i).transform.name == "Smooth"){
+			if(selectedUpperModel.transform.GetChild(i).name == "Smooth"){
 				smoothButton.interactable = true;
 			}
 		}
@@ -126,7 +126,7 @@ public class ModelManager : MonoBehaviour
 	public void LoadSpecificmodel(TMP_Dropdown dropdown, GameObject rawModels){
 		deactivateModels();
 		selectedSpecificModel = returnSelectedLowerModel(dropdown.value, rawModels);
-		selectedSpecificModel.gameObject.SetActive(true);
+		selectedSpecificModel.SetActive(true);
 		
 		updateInfo();
 	}
@@ -138,7 +138,7 @@ public class ModelManager : MonoBehaviour
 	public void LoadSpecificmodelSpecial(string choice){
 		deactivateModels();
 		selectedSpecificModel = returnSelectedLowerModelSpecial(choice);
-		selectedSpecificModel.gameObject.SetActive(true);
+		selectedSpecificModel.SetActive(true);
 		
 		updateInfo();
 	}
@@ -147,11 +147,11 @@ public class ModelManager : MonoBehaviour
 	/// Looks up "Raw" by name again, so the rawModels argument does not affect the result.
 	/// </summary>
 	private GameObject returnSelectedLowerModel(int selection, GameObject rawModels){
-		return selectedUpperModel.transform.Find("Raw").gameObject.transform.GetChild(selection).gameObject;
+		return selectedUpperModel.transform.Find("Raw").GetChild(selection).gameObject;
 	}
 	
 	private GameObject returnSelectedLowerModelSpecial(string choice){
-		return selectedUpperModel.transform.Find(choice).gameObject.transform.GetChild(0).gameObject;
+		return selectedUpperModel.transform.Find(choice).GetChild(0).gameObject;
 	}
 	
 	private void updateInfo(){

@@ -75,7 +75,6 @@ namespace UnityEngine
 		private readonly List<Component> components = new List<Component>();
 		public string name { get; set; }
 		public Transform transform { get; }
-		public GameObject gameObject => this;
 		public bool activeSelf { get; private set; } = true;
 
 		public GameObject(string name)
